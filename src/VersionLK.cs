@@ -1,4 +1,3 @@
-using Aliyun.OSS;
 using Newtonsoft.Json;
 using System.Collections;
 using System.Collections.Generic;

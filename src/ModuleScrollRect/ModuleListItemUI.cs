@@ -20,7 +20,7 @@ namespace ModuleScrollRect
         [SerializeField]
         private Image m_SelectImg;
 
-        private FenroTroModuleDataAck m_data;
+        private LKMusicModuleDataAck m_data;
         private bool IsFirst = true;
         #endregion
 
@@ -116,7 +116,7 @@ namespace ModuleScrollRect
         /// m_data must be set before Update reads it. A recycled item gets new data here, and its
         /// icon loads only from local storage.
         /// </summary>
-        public void SetDisp(FenroTroModuleDataAck data)
+        public void SetDisp(LKMusicModuleDataAck data)
         {
             m_data = data;
             AsyncImageDownload asyncDownload = AsyncImageDownload.GetInstance();

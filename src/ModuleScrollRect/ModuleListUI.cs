@@ -17,7 +17,7 @@ namespace ModuleScrollRect
         [SerializeField]
         private ModuleListItemUI m_original; //对象
 
-        private FenroTroModuleDataAck[] m_list;
+        private LKMusicModuleDataAck[] m_list;
 
         #endregion
 
@@ -27,7 +27,7 @@ namespace ModuleScrollRect
         {
             // The order follows the dictionary's Values enumeration. The count is fixed here at
             // Start.
-            Dictionary<string, FenroTroModuleDataAck> dic = Game.Instance.staticData.ModuleDic;
+            Dictionary<string, LKMusicModuleDataAck> dic = Game.Instance.staticData.ModuleDic;
             m_list = dic.Values.ToArray();
             m_view.InitListView(this.m_list.Length, OnUpdate);
         }
@@ -40,7 +40,7 @@ namespace ModuleScrollRect
                 return null;
             }
 
-            FenroTroModuleDataAck data = this.m_list[index];
+            LKMusicModuleDataAck data = this.m_list[index];
             // Items are fetched by the prototype's name, which must match a prefab set up in
             // m_view.
             LoopListViewItem2 item = view.NewListViewItem(m_original.name);
