@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
@@ -13,6 +14,8 @@ using UnityEngine.UI;
 public class AsyncImageDownload : MonoBehaviour
 {
     private static AsyncImageDownload m_Instance;
+    //下载中的图片, 和下载完成后要显示它的Image
+    private readonly Dictionary<string, List<Image>> m_Downloading = new Dictionary<string, List<Image>>();
 
     public static AsyncImageDownload GetInstance()
     {
@@ -45,8 +48,9 @@ public class AsyncImageDownload : MonoBehaviour
     /// </summary>
     public void OnlyDownload(string url)
     {
-        if (!ImgIsExists(url))
+        if (!ImgIsExists(url) && !m_Downloading.ContainsKey(url))
         {
+            m_Downloading[url] = new List<Image>();
             StartCoroutine(Download(url));
         }
     }
@@ -64,15 +68,28 @@ public class AsyncImageDownload : MonoBehaviour
             Directory.CreateDirectory(CachePath);
             File.WriteAllBytes(LocalPath(url), www.downloadHandler.data);
         }
+        List<Image> images = m_Downloading[url];
+        m_Downloading.Remove(url);
+        foreach (Image image in images)
+        {
+            if (image)
+            {
+                OnlyLoadLocal(url, image);
+            }
+        }
     }
 
     /// <summary>
-    /// 只从缓存加载图片
+    /// 只从缓存加载图片; 正在下载的, 下载完成后加载
     /// </summary>
     public void OnlyLoadLocal(string url, Image image)
     {
         if (!ImgIsExists(url))
         {
+            if (m_Downloading.ContainsKey(url))
+            {
+                m_Downloading[url].Add(image);
+            }
             return;
         }
         Texture2D texture = new Texture2D(2, 2);

@@ -7,9 +7,11 @@ using DG.Tweening;
 /// </summary>
 public class TopBanner : MonoBehaviour
 {
+    GameObject moveName; //欢迎语
 
     void Start()
     {
+        Game.Instance.minevexUtility.CreateMoveName(out moveName);
         RectTransform logo = GameObject.Find("OneImg").GetComponent<RectTransform>();
 
         Sequence sequence = DOTween.Sequence();
@@ -25,6 +27,6 @@ public class TopBanner : MonoBehaviour
 
     void Update()
     {
-
+        Game.Instance.minevexUtility.MoveNameRandom(moveName);
     }
 }

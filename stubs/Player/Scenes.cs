@@ -150,6 +150,21 @@ public static class Scenes
 
     static void BuildLessons()
     {
+        // The lesson list starts the image downloads that the pages show.
+        GameObject item = GameObject.CreatePrefab("LessonListItem", go =>
+        {
+            go.AddComponent<LoopListViewItem2>();
+            LessonListItemUI ui = go.AddComponent<LessonListItemUI>();
+            Set(ui, "m_buttonUI", go.AddComponent<Button>());
+            Set(ui, "m_Icon", Add<Image>("Icon", go));
+        });
+        LoopListView2 view = Add<LoopListView2>("LessonList");
+        view.ItemPrefabs.Add(item);
+        view.transform.localPosition = new Vector3(0, -800, 0);
+        LessonListUI list = view.gameObject.AddComponent<LessonListUI>();
+        Set(list, "m_view", view);
+        Set(list, "m_original", item.GetComponent<LessonListItemUI>());
+
         Add<LessonDetailNet>("LessonListUiObj");
         GameObject content = Obj("LessonContent");
         PageView pageView = Add<PageView>("PageView");
@@ -169,19 +184,5 @@ public static class Scenes
         check.moduleText = Add<Text>("moduleText");
         check.showtime = Obj("showtime");
         check.showtime.AddComponent<Text>();
-
-        GameObject item = GameObject.CreatePrefab("LessonListItem", go =>
-        {
-            go.AddComponent<LoopListViewItem2>();
-            LessonListItemUI ui = go.AddComponent<LessonListItemUI>();
-            Set(ui, "m_buttonUI", go.AddComponent<Button>());
-            Set(ui, "m_Icon", Add<Image>("Icon", go));
-        });
-        LoopListView2 view = Add<LoopListView2>("LessonList");
-        view.ItemPrefabs.Add(item);
-        view.transform.localPosition = new Vector3(0, -800, 0);
-        LessonListUI list = view.gameObject.AddComponent<LessonListUI>();
-        Set(list, "m_view", view);
-        Set(list, "m_original", item.GetComponent<LessonListItemUI>());
     }
 }

@@ -77,8 +77,8 @@ namespace DG.Tweening
                 m_To = m_End(m_From);
             }
             float t = m_Duration <= 0 ? 1f : Math.Min(time / m_Duration, 1f);
-            float k = t >= 1f ? 1f : Eased(t);
-            m_Set(m_Target, new Vector3(m_From.x + (m_To.x - m_From.x) * k, m_From.y + (m_To.y - m_From.y) * k, m_From.z + (m_To.z - m_From.z) * k));
+            float k = Eased(t);
+            m_Set(m_Target, t >= 1f ? m_To : new Vector3(m_From.x + (m_To.x - m_From.x) * k, m_From.y + (m_To.y - m_From.y) * k, m_From.z + (m_To.z - m_From.z) * k));
             return t < 1f;
         }
     }
