@@ -19,7 +19,8 @@ public class LessonTests : GameTest
 
     static string Sprite(string name)
     {
-        return Find<Image>(name).overrideSprite != null ? Find<Image>(name).overrideSprite.name : Find<Image>(name).sprite.name;
+        Sprite sprite = Find<Image>(name).overrideSprite ?? Find<Image>(name).sprite;
+        return sprite == null ? null : sprite.name;
     }
 
     [Fact]

@@ -40,6 +40,11 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
+            foreach (GameObject go in s_Objects)
+            {
+                go.m_PendingDestroy = true;
+                go.m_Destroyed = true;
+            }
             s_Objects.Clear();
             s_ToDestroy.Clear();
             s_Coroutines.Clear();
