@@ -45,9 +45,11 @@ public class LessonTests : GameTest
     [Fact]
     public void ArrowsAndTheNextImageMoveOneLessonWithDotsAndTexts()
     {
+        Func<string> now = () => DateTime.Now.Hour + ":" + DateTime.Now.Minute.ToString("00");
+        string before = now();
         ToLessons();
+        Assert.Contains(Find<Text>("showtime").text, new[] { before, now() });
         Assert.True(Until(() => !Data.IsLoading, 2));
-        Assert.Equal(DateTime.Now.Hour + ":" + DateTime.Now.Minute.ToString("00"), Find<Text>("showtime").text);
         Key(KeyCode.RightArrow);
         PlayerLoop.RunFrame();
         Assert.Equal(1, Data.CurLessonIndex);
@@ -178,11 +180,6 @@ public class LessonTests : GameTest
         Assert.Equal("smallIcon/module1", utility.GetLocalImgName(Image + "module1.png"));
         Assert.Equal("iconPic/abc", utility.GetLocalImgName2("abc.jpg", true));
         Assert.Equal("batPic/abc", utility.GetLocalImgName2("abc.jpg", false));
-
-        GameObject clock = new GameObject("clock");
-        Text text = clock.AddComponent<Text>();
-        utility.GetCurTime(clock);
-        Assert.Matches("^([0-9]|1[0-9]|2[0-3]):[0-5][0-9]$", text.text);
 
         Data.IsLoading = true;
         utility.CheckQuit();

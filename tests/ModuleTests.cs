@@ -79,6 +79,7 @@ public class ModuleTests : GameTest
         Assert.True(Until(() => Scene == 4));
         PlayerLoop.RunFrame();
         Assert.Equal("Prefabs/termBtnSmall", Data.PreBtnName);
+        Assert.True(Until(() => AsyncImageDownload.GetInstance().ImgIsExists(Data.TermListAll[0].TermDetail[0].ImgUrl), 2));
         Assert.Equal(new Vector3(378, 0, 0), GameObject.Find("termBtn1").transform.localPosition);
         Assert.Equal(1.2f, GameObject.Find("termBtn0").transform.localScale.x);
     }

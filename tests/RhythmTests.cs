@@ -176,6 +176,19 @@ public class RhythmTests : GameTest
     }
 
     [Fact]
+    public void MultiAudioNoteIsHighlightedWithoutItsOwnSoundAndOnlyOnce()
+    {
+        OneRhyImgMsg line = OpenTable(RhythmMeter.RhythmMeter44, RhythmAudioType.OneAudioTwoLine, 0, 4);
+        Data.SelectRhythmFromNet.IsMultiAudio = true;
+        line.PlayOneNoteSeq(1f);
+        line.PlayOneNoteSeq(1f);
+        line.PlayOneNoteSeq(1.1f);
+        Assert.Equal("notes/hightlighted/quarter", Find<Image>("note0_0").overrideSprite.name);
+        Assert.Equal(1, Count(Log.ToString(), "E_PlayNote"));
+        Assert.Equal(0, Count(Log.ToString(), "[audio] Sounds/drum"));
+    }
+
+    [Fact]
     public void CoversMoveOnlyOnRowBoundariesOfTheLayoutsThatHaveThem()
     {
         OpenTable(RhythmMeter.RhythmMeter44, RhythmAudioType.OneAudioFourLine, 0);

@@ -16,24 +16,19 @@ public class StartUpTests : GameTest
     }
 
     [Fact]
-    public void NewerTableVersionEmptiesTheImageCacheAndIsSaved()
+    public void OnlyANewerTableVersionEmptiesTheImageCacheAndIsSaved()
     {
-        PlayerPrefs.SetFloat("LKVersionInfo", 1.0f);
-        AsyncImageDownload.GetInstance().OnlyDownload(Icon);
-        Assert.True(Until(() => AsyncImageDownload.GetInstance().ImgIsExists(Icon)));
-        Start();
-        Assert.False(AsyncImageDownload.GetInstance().ImgIsExists(Icon));
-        Assert.Equal(1.1f, PlayerPrefs.GetFloat("LKVersionInfo"));
-    }
-
-    [Fact]
-    public void SameTableVersionKeepsTheImageCache()
-    {
-        PlayerPrefs.SetFloat("LKVersionInfo", 1.1f);
-        AsyncImageDownload.GetInstance().OnlyDownload(Icon);
-        Assert.True(Until(() => AsyncImageDownload.GetInstance().ImgIsExists(Icon)));
-        Start();
-        Assert.True(AsyncImageDownload.GetInstance().ImgIsExists(Icon));
+        foreach (float saved in new[] { 1.1f, 1.0f })
+        {
+            PlayerLoop.Reset();
+            Scenes.Register();
+            PlayerPrefs.SetFloat("LKVersionInfo", saved);
+            AsyncImageDownload.GetInstance().OnlyDownload(Icon);
+            Assert.True(Until(() => AsyncImageDownload.GetInstance().ImgIsExists(Icon)));
+            Start();
+            Assert.Equal(saved == 1.1f, AsyncImageDownload.GetInstance().ImgIsExists(Icon));
+            Assert.Equal(1.1f, PlayerPrefs.GetFloat("LKVersionInfo"));
+        }
     }
 
     [Fact]
