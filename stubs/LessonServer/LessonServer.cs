@@ -71,10 +71,6 @@ public class LessonServer
         byte[] answer;
         try
         {
-            JObject body = context.Request.HttpMethod == "POST"
-                ? JObject.Parse(new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd())
-                : null;
-            JToken data = Answer(path, body, ref status);
             if (path.StartsWith("/imgRes/"))
             {
                 string file = Path.Combine(m_Folder, "imgRes", Path.GetFileName(path));
@@ -83,6 +79,10 @@ public class LessonServer
             }
             else
             {
+                JObject body = context.Request.HttpMethod == "POST"
+                    ? JObject.Parse(new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd())
+                    : null;
+                JToken data = Answer(path, body, ref status);
                 answer = Encoding.UTF8.GetBytes(data == null ? "{}" : data.ToString());
             }
         }
