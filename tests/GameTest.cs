@@ -40,7 +40,10 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(m_Out);
-        Assert.True(PlayerLoop.ErrorCount == 0, Log.ToString());
+        int errors = PlayerLoop.ErrorCount;
+        PlayerLoop.Reset();
+        Directory.Delete(Application.persistentDataPath, true);
+        Assert.True(errors == 0, Log.ToString());
     }
 
     protected static int FreePort()
