@@ -147,14 +147,5 @@ public class RhythmTable
     public RhythmAudioType AudioType;
     public float NoteDelay;
     public bool IsMultiAudio;
-    public List<RhythmNote> Notes;
-}
-
-public class RhythmNote
-{
-    public int Line; //第几行
-    public int Pos; //第几格
-    public int Bit; //占几格
-    public string Aud; //音色id
-    public string Pic; //图片
+    public List<NoteArgs> Notes; //whichLine, ownPos, Bit, Aud, Pic
 }

@@ -8,31 +8,31 @@ using UnityEngine;
 public abstract class RhythmDrawer : CreateRhythm
 {
     private RhythmTable m_Rhythm;
-    private SortedDictionary<int, List<RhythmNote>> m_Lines; //每行的音符, 按时间排列
+    private SortedDictionary<int, List<NoteArgs>> m_Lines; //每行的音符, 按时间排列
     private int m_CellCount; //节奏的总格数
 
     public override void GetRhythmData()
     {
         m_Rhythm = Game.Instance.staticData.GetRhythmDetail();
-        m_Lines = new SortedDictionary<int, List<RhythmNote>>();
+        m_Lines = new SortedDictionary<int, List<NoteArgs>>();
         m_CellCount = 0;
-        List<RhythmNote> notes = new List<RhythmNote>(m_Rhythm.Notes);
-        notes.Sort((a, b) => a.Pos.CompareTo(b.Pos));
-        foreach (RhythmNote note in notes)
+        List<NoteArgs> notes = new List<NoteArgs>(m_Rhythm.Notes);
+        notes.Sort((a, b) => a.ownPos.CompareTo(b.ownPos));
+        foreach (NoteArgs note in notes)
         {
-            if (!m_Lines.ContainsKey(note.Line))
+            if (!m_Lines.ContainsKey(note.whichLine))
             {
-                m_Lines[note.Line] = new List<RhythmNote>();
+                m_Lines[note.whichLine] = new List<NoteArgs>();
             }
-            m_Lines[note.Line].Add(note);
-            m_CellCount = System.Math.Max(m_CellCount, note.Pos + note.Bit);
+            m_Lines[note.whichLine].Add(note);
+            m_CellCount = System.Math.Max(m_CellCount, (int)note.ownPos + note.Bit);
         }
     }
 
     /// <summary>
     /// 第pos格的时间, 秒
     /// </summary>
-    float CellTime(int pos)
+    float CellTime(float pos)
     {
         return (float.Parse(m_Rhythm.Starttime) + pos * Game.Instance.staticData.GetMarginInfo()) / 1000f;
     }
@@ -41,22 +41,16 @@ public abstract class RhythmDrawer : CreateRhythm
     {
         StaticData data = Game.Instance.staticData;
         data.DicOneRhyImgMsg.Clear();
-        foreach (KeyValuePair<int, List<RhythmNote>> line in m_Lines)
+        foreach (KeyValuePair<int, List<NoteArgs>> line in m_Lines)
         {
             OneRhyImgMsg msg = new GameObject("line" + line.Key).AddComponent<OneRhyImgMsg>();
             msg.transform.SetParent(transform, false);
             msg.Init();
-            foreach (RhythmNote note in line.Value)
+            foreach (NoteArgs note in line.Value)
             {
-                NoteArgs args = new NoteArgs();
-                args.whichLine = note.Line;
-                args.ownPos = note.Pos;
-                args.Bit = note.Bit;
-                args.Aud = note.Aud;
-                args.Pic = note.Pic;
-                args.strIndex = "note" + note.Line + "_" + note.Pos;
-                float key = CellTime(note.Pos);
-                msg.DicNoteData.Add(key, args);
+                note.strIndex = "note" + note.whichLine + "_" + note.ownPos;
+                float key = CellTime(note.ownPos);
+                msg.DicNoteData.Add(key, note);
                 msg.SetFristKeyPos(key);
             }
             msg.ResetOnePageNum();

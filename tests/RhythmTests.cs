@@ -32,10 +32,10 @@ public class RhythmTests : GameTest
     /// </summary>
     static OneRhyImgMsg OpenTable(RhythmMeter meter, RhythmAudioType type, params int[] positions)
     {
-        RhythmTable table = new RhythmTable { Starttime = "1000", Margin = 125, Meter = meter, AudioType = type, Notes = new List<RhythmNote>() };
+        RhythmTable table = new RhythmTable { Starttime = "1000", Margin = 125, Meter = meter, AudioType = type, Notes = new List<NoteArgs>() };
         foreach (int pos in positions)
         {
-            table.Notes.Add(new RhythmNote { Line = 0, Pos = pos, Bit = 4, Aud = "1", Pic = "quarter" });
+            table.Notes.Add(new NoteArgs { whichLine = 0, ownPos = pos, Bit = 4, Aud = "1", Pic = "quarter" });
         }
         Game.Instance.staticData.InitRhythmInfo();
         Data.SelectRhythmFromNet = table;
