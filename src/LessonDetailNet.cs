@@ -77,6 +77,7 @@ public class LessonDetailNet : MonoBehaviour
         yield return request.SendWebRequest();
         if (request.isNetworkError)
         {
+            Game.Instance.staticData.IsLoading = false;
         }
         else
         {
@@ -93,8 +94,10 @@ public class LessonDetailNet : MonoBehaviour
             else
             {
                 Debug.Log("Request failed (status:" + request.responseCode + ").");
+                Game.Instance.staticData.IsLoading = false;
             }
         }
+        request.Dispose();
     }
 
     // Update is called once per frame

@@ -85,7 +85,7 @@ public class LessonPageCtl : MonoBehaviour {
         Debug.Log("当前页码：==" + index);
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         pageView.OnPageChanged = null;
     }

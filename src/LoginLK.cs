@@ -128,6 +128,7 @@ public class LoginLK : MonoBehaviour
 				yield return null;
 			}
 		}
+		request.Dispose ();
 	}
 
 	//=============================方向键控制处理

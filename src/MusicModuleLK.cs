@@ -69,6 +69,7 @@ public class MusicModuleLK : MonoBehaviour
         if (request.isNetworkError)
         {
             requestErrorOccurred = true;
+            Game.Instance.staticData.IsLoading = false;
         }
         else
         {
@@ -106,6 +107,7 @@ public class MusicModuleLK : MonoBehaviour
             {
                 Debug.Log("Request failed (status:" + request.responseCode + ").");
                 requestErrorOccurred = true;
+                Game.Instance.staticData.IsLoading = false;
             }
 
             if (!requestErrorOccurred)
@@ -113,6 +115,7 @@ public class MusicModuleLK : MonoBehaviour
                 yield return null;
             }
         }
+        request.Dispose();
     }
 
     // Update is called once per frame

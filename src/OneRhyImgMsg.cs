@@ -58,10 +58,10 @@ public class OneRhyImgMsg : View {
         if (Game.Instance.staticData.IsStartMoveLine && moveLineImage && !Game.Instance.staticData.IsStopRhythm) {
             Vector3 move = moveLineImage.transform.localPosition;
             float marginTime = Game.Instance.staticData.GetMarginInfo();
-            // 110 is the cell width used in DrawOneNote. The cursor advances by that width divided
-            // by the margin on every frame.
+            // 110 is the cell width used in DrawOneNote and the margin is in milliseconds, so the
+            // cursor advances one cell per margin of elapsed time.
             float moveSpeed = 110.0f / marginTime;
-            float xPos = move.x + moveSpeed;            
+            float xPos = move.x + moveSpeed * Time.deltaTime * 1000f;            
             moveLineImage.transform.localPosition = new Vector3(xPos, move.y, move.z);
         }
     }

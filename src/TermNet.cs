@@ -89,6 +89,7 @@ public class TermNet : MonoBehaviour
         yield return request.SendWebRequest();
         if (request.isNetworkError)
         {
+            Game.Instance.staticData.IsLoading = false;
         }
         else
         {             
@@ -115,6 +116,7 @@ public class TermNet : MonoBehaviour
                 Game.Instance.staticData.IsLoading = false;
             }
         }
+        request.Dispose();
     }
 
     // Update is called once per frame

@@ -59,7 +59,7 @@ public class VersionLK : MonoBehaviour
     private void CheckVersion(string version)
     {
         Debug.Log("version === " + version );
-        float netVersion = float.Parse(version);
+        float netVersion = float.Parse(version, System.Globalization.CultureInfo.InvariantCulture);
         float loacalVersion = 0f;
         loacalVersion = PlayerPrefs.GetFloat("LKVersionInfo");
         if (netVersion > loacalVersion)
@@ -101,6 +101,7 @@ public class VersionLK : MonoBehaviour
                 loadNetTable(ack.Data.Musicnote);
             }
         }
+        www.Dispose();
     }
 
     // Update is called once per frame

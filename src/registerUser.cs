@@ -54,6 +54,7 @@ public class RegisterUser : MonoBehaviour
         {
             Debug.Log("Something went wrong, and returned error: " + request.error);
             requestErrorOccurred = true;
+            Game.Instance.staticData.IsLoading = false;
         }
         else
         {
@@ -71,11 +72,13 @@ public class RegisterUser : MonoBehaviour
             }
             else if (request.responseCode == 401)
             {
+                Game.Instance.staticData.IsLoading = false;
             }
             else
             {
                 Debug.Log("Request failed (status:" + request.responseCode + ").");
                 requestErrorOccurred = true;
+                Game.Instance.staticData.IsLoading = false;
             }
 
             if (!requestErrorOccurred)
@@ -83,5 +86,6 @@ public class RegisterUser : MonoBehaviour
                 yield return null;
             }
         }
+        request.Dispose();
     }
 }

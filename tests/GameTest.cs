@@ -55,6 +55,14 @@ public abstract class GameTest : IDisposable
         return port;
     }
 
+    /// <summary>
+    /// Points the game at a closed port, as when the network is gone, or back at the server.
+    /// </summary>
+    protected static void ServerReachable(bool reachable)
+    {
+        Environment.SetEnvironmentVariable("WEB_HOST", "http://127.0.0.1:" + (reachable ? s_Port : FreePort()));
+    }
+
     protected static int Scene
     {
         get { return SceneManager.GetActiveScene().buildIndex; }

@@ -129,6 +129,27 @@ public class LessonTests : GameTest
     }
 
     [Fact]
+    public void FailedOrRefusedLessonRequestLeavesTheLessonScreenWorking()
+    {
+        OpenModule("1");
+        Key(KeyCode.Return);
+        Assert.True(Until(() => Scene == 6));
+        Assert.True(Until(() => !Data.IsLoading, 2));
+        ServerReachable(false);
+        Key(KeyCode.Return);
+        Assert.True(Until(() => !Data.IsLoading, 3), "request failed");
+
+        ServerReachable(true);
+        string token = Data.CurToken;
+        Data.CurToken = "stale";
+        Key(KeyCode.Return);
+        Assert.True(Until(() => !Data.IsLoading, 3), "request refused");
+        Data.CurToken = token;
+        Key(KeyCode.Return);
+        Assert.True(Until(() => Scene == 9, 3));
+    }
+
+    [Fact]
     public void LoadingTooLongShowsTheTimeoutTipAndQuits()
     {
         ToLessons();

@@ -123,6 +123,26 @@ public class LoginTests : GameTest
     }
 
     [Fact]
+    public void FailedRegistrationOrModuleRequestLeavesTheLoginScreenWorking()
+    {
+        Start();
+        ServerReachable(false);
+        Find<InputField>("regName").text = "amy";
+        Find<InputField>("regPwd").text = "pw1";
+        Click("regBtn");
+        Assert.True(Until(() => !Data.IsLoading, 3), "registration failed");
+        Find<LoginLK>("LoginLK").GetModuleFromNet();
+        Assert.True(Until(() => !Data.IsLoading, 3), "module request failed");
+
+        ServerReachable(true);
+        Data.CurToken = "stale";
+        Find<LoginLK>("LoginLK").GetModuleFromNet();
+        Assert.True(Until(() => !Data.IsLoading, 3), "module request refused");
+        Login();
+        Assert.True(Until(() => Scene == 3));
+    }
+
+    [Fact]
     public void CountriesFillTheDropdownInAlphabeticalOrder()
     {
         Start();

@@ -85,6 +85,18 @@ public class ModuleTests : GameTest
     }
 
     [Fact]
+    public void FailedTermRequestLeavesTheModuleScreenWorking()
+    {
+        ToModules();
+        ServerReachable(false);
+        Key(KeyCode.Return);
+        Assert.True(Until(() => !Data.IsLoading, 3));
+        ServerReachable(true);
+        Key(KeyCode.Return);
+        Assert.True(Until(() => Scene == 4));
+    }
+
+    [Fact]
     public void TermScreenChoosesChapterAndTermAndOpensTheLessons()
     {
         OpenModule("1");

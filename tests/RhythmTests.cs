@@ -115,6 +115,20 @@ public class RhythmTests : GameTest
     }
 
     [Fact]
+    public void CursorMovesACellAMarginBetweenNotes()
+    {
+        Start();
+        OpenTable(RhythmMeter.RhythmMeter44, RhythmAudioType.OneAudioTwoLine, 0, 16);
+        Key(KeyCode.Return);
+        Assert.True(Until(() => Log.ToString().Contains("E_PlayNote note0_0"), 3));
+        Transform cursor = GameObject.Find("MoveLineItem").transform.GetChild(0);
+        float x = cursor.localPosition.x;
+        float time = Time.time;
+        Frames(0.3);
+        Assert.InRange(cursor.localPosition.x - x, 880 * (Time.time - time) - 1, 880 * (Time.time - time) + 1);
+    }
+
+    [Fact]
     public void NotePositionsFollowTheLayoutAndTheMeter()
     {
         int x;

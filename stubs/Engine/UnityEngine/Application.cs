@@ -51,6 +51,11 @@ namespace UnityEngine
         {
             get { return PlayerLoop.s_Time; }
         }
+
+        public static float deltaTime
+        {
+            get { return PlayerLoop.s_DeltaTime; }
+        }
     }
 
     public static class Screen
