@@ -3,7 +3,7 @@
 /// </summary>
 public class ScenesArgs
 {
-    public int scnesIndex;
+    public int scenesIndex;
 }
 
 /// <summary>

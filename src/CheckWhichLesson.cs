@@ -172,7 +172,7 @@ public class CheckWhichLesson : MonoBehaviour
     public void GotoNextCourse()
     {
         // The list does not move past the last lesson.
-        if (IsSecondEnd() == false)
+        if (IsLast() == false)
         {
             var tempPos = listContent.transform.localPosition;
             float newX = tempPos.x - btnWidth;
@@ -194,7 +194,7 @@ public class CheckWhichLesson : MonoBehaviour
         }
     }
 
-    private bool IsSecondEnd()
+    private bool IsLast()
     {
         int curLessonIndex = MonoSingleton<Game>.Instance.staticData.CurLessonIndex;
         int count = MonoSingleton<Game>.Instance.staticData.OneCourseList.Count;

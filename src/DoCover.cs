@@ -125,7 +125,7 @@ public class DoCover : MonoBehaviour {
         }
  
         RhythmTable rhythmDetail = Game.Instance.staticData.GetRhythmDetail();// 当前节奏详情
-        float cursonstart = float.Parse(rhythmDetail.Starttime) / 1000f;
+        float cursorStart = float.Parse(rhythmDetail.Starttime) / 1000f;
         // Seconds per row: a 250 ms margin in 4/4 gives 0.25 * 16 = 4 s.
         float curmargin = Game.Instance.staticData.GetMarginInfo() / 1000f * pageBitNum;
 
@@ -134,7 +134,7 @@ public class DoCover : MonoBehaviour {
             
             // Acts only when the time since start is an exact multiple of the row time. Nothing
             // changes until time itself exceeds one row span.
-            float modOneAudioTwoLine = (time - cursonstart) % curmargin;
+            float modOneAudioTwoLine = (time - cursorStart) % curmargin;
             if (modOneAudioTwoLine == 0) {
                
                 if (time > curmargin) {
@@ -145,8 +145,8 @@ public class DoCover : MonoBehaviour {
             break;
         case RhythmAudioType.OneAudioFourLine:
             // Row to uncover. With start 1 s, row 4 s and time 9 s, this gives 8 / 4 % 4 = 2.
-            float pagenum =( time - cursonstart) / curmargin % 4;
-            float modCommon = (time - cursonstart) % curmargin;
+            float pagenum =( time - cursorStart) / curmargin % 4;
+            float modCommon = (time - cursorStart) % curmargin;
             if (modCommon == 0) {
                 if (time > curmargin) {
                     FourLineOneAudioCover((int)pagenum);
@@ -155,7 +155,7 @@ public class DoCover : MonoBehaviour {
             break;
         case RhythmAudioType.TwoAudioFourLine:
 
-            float modTwoAudioFourLine = (time - cursonstart) % curmargin;
+            float modTwoAudioFourLine = (time - cursorStart) % curmargin;
             if (modTwoAudioFourLine == 0) {
                 if (time > curmargin) {
                     m_IsFourLineTwoAudio = !m_IsFourLineTwoAudio;

@@ -5,9 +5,9 @@ public class EnterScenesController : Controller
 {
     public override void Execute(object data)
     {
-        // data must be a ScenesArgs. Otherwise the cast yields null and reading scnesIndex throws.
+        // data must be a ScenesArgs. Otherwise the cast yields null and reading scenesIndex throws.
         ScenesArgs args = data as ScenesArgs;
-        switch (args.scnesIndex)
+        switch (args.scenesIndex)
         {
             case 1:
                 break;

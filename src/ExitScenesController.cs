@@ -6,7 +6,7 @@ public class ExitScenesController : Controller
     public override void Execute(object data)
     {
         ScenesArgs args = data as ScenesArgs;
-        switch (args.scnesIndex)
+        switch (args.scenesIndex)
         {
             case 1:
                 break;
@@ -21,6 +21,6 @@ public class ExitScenesController : Controller
         }
         // lastIndex records the scene being exited, after its cleanup above.
         GameModel model = GetModel<GameModel>();
-        model.lastIndex = args.scnesIndex;
+        model.lastIndex = args.scenesIndex;
     }
 }

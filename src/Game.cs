@@ -27,7 +27,7 @@ public class Game : MonoSingleton<Game>
     public void LoadLevel(int level)
     {
         ScenesArgs e = new ScenesArgs();
-        e.scnesIndex = SceneManager.GetActiveScene().buildIndex;
+        e.scenesIndex = SceneManager.GetActiveScene().buildIndex;
         MVC.SendEvent("E_ExitScenes", e);
         SceneManager.LoadScene(level);
     }
@@ -35,7 +35,7 @@ public class Game : MonoSingleton<Game>
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         ScenesArgs e = new ScenesArgs();
-        e.scnesIndex = scene.buildIndex;
+        e.scenesIndex = scene.buildIndex;
         MVC.SendEvent("E_EnterScenes", e);
     }
 }

@@ -45,12 +45,11 @@ public class LessonPageCtl : MonoBehaviour {
     {
         List<AckCourseDetail> t_list = MonoSingleton<Game>.Instance.staticData.OneCourseList;
         int count = t_list.Count;
-        AsyncImageDownload t_imat = AsyncImageDownload.GetInstance();
+        AsyncImageDownload imgDownload = AsyncImageDownload.GetInstance();
         for (int i = 0; i < count; i++)
         {
             GameObject go = null;
-            string parentName = m_Parent.name;
-            MonoSingleton<Game>.Instance.staticData.LoadPrefabByStr("Prefabs/LessonItem", parentName,
+            MonoSingleton<Game>.Instance.staticData.LoadPrefabByStr("Prefabs/LessonItem", m_Parent.name,
                 new Vector3(i * 1344f, 0.0f, 0.0f), out go);
 
             Button btn = go.GetComponent<Button>();
@@ -60,7 +59,7 @@ public class LessonPageCtl : MonoBehaviour {
             go.name = "lessonItemBtn" + i.ToString();
 
             Image image = go.GetComponent<Image>();
-            t_imat.OnlyLoadLocal(t_list[i].ImgUrl, image);
+            imgDownload.OnlyLoadLocal(t_list[i].ImgUrl, image);
         }
     }
 

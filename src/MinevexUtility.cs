@@ -248,8 +248,7 @@ public class MinevexUtility : MonoSingleton<MinevexUtility>
         {
             return false;
         }
-        bool res = m_lkUdialog.isVisible;
-        return res;
+        return m_lkUdialog.isVisible;
     }
     /// <summary>
     /// 音符发光变色
@@ -317,10 +316,8 @@ public class MinevexUtility : MonoSingleton<MinevexUtility>
     {
         Debug.Log("GetLocalImgName url ====" + url);
 
-        string str = url;
         int ndx = "http://www.musicres.example/imgRes/".Length;
-        int len = str.Length;
-        string imgName = str.Substring(ndx, len - ndx);
+        string imgName = url.Substring(ndx, url.Length - ndx);
 
         string ImgUrl = "smallIcon/" + imgName;
 
@@ -389,8 +386,7 @@ public class MinevexUtility : MonoSingleton<MinevexUtility>
         // Drops a four-character extension. For example, "abc.jpg" with isBig becomes
         // "iconPic/abc". The folder prefix keeps the length above four, so Substring cannot throw
         // here.
-        string UrlNohavettp = filename.Substring(0, filename.Length - 4);
-        return UrlNohavettp;
+        return filename.Substring(0, filename.Length - 4);
     }
 
     /// <summary>
@@ -444,8 +440,7 @@ public class MinevexUtility : MonoSingleton<MinevexUtility>
     public string GetPcInfo()
     {
         // This is Unity's device identifier.
-        string PhysicAddress = SystemInfo.deviceUniqueIdentifier;
-        return PhysicAddress;
+        return SystemInfo.deviceUniqueIdentifier;
     }
 
 

@@ -41,9 +41,8 @@ public class MusicModuleLK : MonoBehaviour
         Debug.Log("down1111 start");
         foreach (KeyValuePair<string,LKMusicModuleDataAck> kvp in Game.Instance.staticData.ModuleDic)
         {
-            var curItem = kvp;
             AsyncImageDownload instance = AsyncImageDownload.GetInstance();
-            instance.OnlyDownload(curItem.Value.ImgUrl);
+            instance.OnlyDownload(kvp.Value.ImgUrl);
         }
         Debug.Log("down1111 end");
         yield return null;

@@ -48,7 +48,7 @@ public class OneRhyImgMsg : View {
     }
 
     //获取第一个音色的key
-    public void SetFristKeyPos(float firstkey) {
+    public void SetFirstKeyPos(float firstkey) {
         if (DicNoteData.Count == 1) {
             m_firstKey = firstkey;
         }      
@@ -152,8 +152,7 @@ public class OneRhyImgMsg : View {
     }
 
     public void ChangeOneNoteNormal() {
-        List<NoteArgs> allNote = LastNote;
-        foreach (NoteArgs item in allNote) {
+        foreach (NoteArgs item in LastNote) {
             string itemStr = item.strIndex;
             string itemSprite = item.Pic;
             if (itemStr != null) {
@@ -166,17 +165,17 @@ public class OneRhyImgMsg : View {
         string strstart = Game.Instance.staticData.GetRhythmDetail().Starttime;
         float start = float.Parse(strstart) / 1000f;// 开始时间
         float betweenNote = Game.Instance.staticData.GetMarginInfo();
-        float curPageMaginTime = 0f;
+        float curPageMarginTime = 0f;
         // Both branches give margin * OnePageNum * (CurPage + 1).
         if (CurPage > 0) {
-            curPageMaginTime = betweenNote / 1000f * OnePageNum * (CurPage + 1);
+            curPageMarginTime = betweenNote / 1000f * OnePageNum * (CurPage + 1);
         } else {
-            curPageMaginTime = betweenNote / 1000f * OnePageNum;
+            curPageMarginTime = betweenNote / 1000f * OnePageNum;
         }
        
         // End of the current page, 30 ms early. For example, start 1 s, margin 250 ms, 32 cells
         // and CurPage 1 give 1 + 16 - 0.03 = 16.97 s.
-        float OnePageLastTime = start + curPageMaginTime - 0.030f;
+        float OnePageLastTime = start + curPageMarginTime - 0.030f;
         // Turns only on an exact time match, and only if notes remain past the next page:
         // CurNoteIndex 96 with 32 per page gives 96 / 32 - 1 = 2 > 1.
         if (OnePageLastTime == time && CurNoteIndex / OnePageNum - 1 > CurPage) {
@@ -193,8 +192,7 @@ public class OneRhyImgMsg : View {
         }
         LastNote.Add(e);
         if (lastArgs != null) {
-            GameObject lastGo = null;
-            lastGo = GameObject.Find(lastArgs.strIndex);
+            GameObject lastGo = GameObject.Find(lastArgs.strIndex);
             // The previous note's object may already be gone after a page redraw.
             if (lastGo) {
                 Game.Instance.minevexUtility.ChangeColor(lastArgs.strIndex, lastArgs.Pic, false);
@@ -210,10 +208,9 @@ public class OneRhyImgMsg : View {
     /// </summary>
     /// <param name="noteArgs"></param>
     public void TurnPage(NoteArgs noteArgs) {
-        int pagenum = OnePageNum;
         // Turns when the note ends on a page boundary: ownPos 28 + Bit 4 with 32 per page gives 0.
         // A note at ownPos 0 never turns.
-        float Mod = (noteArgs.ownPos + noteArgs.Bit) % pagenum;// 包含一个小节节拍
+        float Mod = (noteArgs.ownPos + noteArgs.Bit) % OnePageNum;// 包含一个小节节拍
         if (Mod == 0) {
             if (noteArgs.ownPos > 0) {
                 DoTurnPage();
@@ -322,15 +319,12 @@ public class OneRhyImgMsg : View {
     }
 
     public void DrawOneRhythm() {
-        Dictionary<float, NoteArgs> dic = DicNoteData;
-        int PageNum = CurPage;// 第几页
-        int OnePageNum = this.OnePageNum;// 一页有几个音符
-        foreach (var item in dic)
+        foreach (var item in DicNoteData)
         {
             NoteArgs value = item.Value;
-            // The page window starts at PageNum * OnePageNum, so page 1 with 32 cells per page
+            // The page window starts at CurPage * OnePageNum, so page 1 with 32 cells per page
             // starts at 32.
-            bool IsInArea = Game.Instance.minevexUtility.IsInArea(value.ownPos, PageNum * OnePageNum, PageNum * OnePageNum + OnePageNum);
+            bool IsInArea = Game.Instance.minevexUtility.IsInArea(value.ownPos, CurPage * OnePageNum, CurPage * OnePageNum + OnePageNum);
             if (IsInArea)
             {
                 DrawOneNote(item.Key , value);

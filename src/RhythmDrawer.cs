@@ -51,7 +51,7 @@ public abstract class RhythmDrawer : CreateRhythm
                 note.strIndex = "note" + note.whichLine + "_" + note.ownPos;
                 float key = CellTime(note.ownPos);
                 msg.DicNoteData.Add(key, note);
-                msg.SetFristKeyPos(key);
+                msg.SetFirstKeyPos(key);
             }
             msg.ResetOnePageNum();
             msg.CurNoteIndex = m_CellCount;

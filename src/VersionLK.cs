@@ -60,9 +60,8 @@ public class VersionLK : MonoBehaviour
     {
         Debug.Log("version === " + version );
         float netVersion = float.Parse(version, System.Globalization.CultureInfo.InvariantCulture);
-        float loacalVersion = 0f;
-        loacalVersion = PlayerPrefs.GetFloat("LKVersionInfo");
-        if (netVersion > loacalVersion)
+        float localVersion = PlayerPrefs.GetFloat("LKVersionInfo");
+        if (netVersion > localVersion)
         {
             DoDeleteLocalImage();
             PlayerPrefs.SetFloat("LKVersionInfo", netVersion);

@@ -44,10 +44,8 @@ namespace LessonScrollRect
             //データを展开し、画像のダウンロードをさせる。
             foreach (AckCourseDetail course in ackCourse)
             {
-                string _url = course.ImgUrl;
-
-                AsyncImageDownload _async = AsyncImageDownload.GetInstance();
-                _async.OnlyDownload(_url);
+                AsyncImageDownload instance = AsyncImageDownload.GetInstance();
+                instance.OnlyDownload(course.ImgUrl);
             }
         }
 

@@ -72,8 +72,7 @@ namespace ModuleScrollRect
                 // The selection is stored before the request, so the chapter request and every
                 // item's highlight use this module.
                 Game.Instance.staticData.SelectModuleID = m_data.ModuleKey;
-                string part = Game.Instance.staticData.SelectModuleID;
-                ReqGetTermInfo(part);
+                ReqGetTermInfo(Game.Instance.staticData.SelectModuleID);
             }
             else
             {

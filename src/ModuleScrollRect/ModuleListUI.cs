@@ -44,8 +44,8 @@ namespace ModuleScrollRect
             // Items are fetched by the prototype's name, which must match a prefab set up in
             // m_view.
             LoopListViewItem2 item = view.NewListViewItem(m_original.name);
-            ModuleListItemUI m_item = item.GetComponent<ModuleListItemUI>();
-            m_item.SetDisp(data);
+            ModuleListItemUI itemUI = item.GetComponent<ModuleListItemUI>();
+            itemUI.SetDisp(data);
             return item;
         }
 
