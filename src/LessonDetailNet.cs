@@ -35,7 +35,7 @@ public class LessonDetailNet : MonoBehaviour
         AsyncImageDownload instance = AsyncImageDownload.GetInstance();
         instance.OnlyDownload(img);
         yield return new WaitForSeconds(1);
-        Game.Instance.LoadLevel(9);
+        Game.Instance.LoadLevel((int)SCENE_TYPE.AUDIO);
     }
 
     private void GotoLessonDetail(LessonDetailAckData data)
@@ -48,7 +48,7 @@ public class LessonDetailNet : MonoBehaviour
                 AsyncImageDownload instance = AsyncImageDownload.GetInstance();
                 if (instance.ImgIsExists(data.MediaInfos.ImgUrl))
                 {
-                    Game.Instance.LoadLevel(9);
+                    Game.Instance.LoadLevel((int)SCENE_TYPE.AUDIO);
                 }
                 else
                 {
@@ -57,12 +57,12 @@ public class LessonDetailNet : MonoBehaviour
                 break;
             case "1":
                 Game.Instance.staticData.CurVideoName = data.MediaInfos.FileUrl;
-                Game.Instance.LoadLevel(5);
+                Game.Instance.LoadLevel((int)SCENE_TYPE.VIDEO);
                 break;
             case "2":
                 Game.Instance.staticData.InitRhythmInfo();
                 Game.Instance.staticData.SelectRhythmFromNet = data.RhythmInfo;
-                Game.Instance.LoadLevel(2);
+                Game.Instance.LoadLevel((int)SCENE_TYPE.UTAU);
                 break;
         }
     }
